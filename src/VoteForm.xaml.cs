@@ -1,0 +1,94 @@
+/*
+ * Sends the typed name to ApiHelper.CanVoteAsync and branches on the reply: a null reply or
+ * missing URL gives a generic error, a refused vote shows the remaining wait, and otherwise the
+ * returned URL opens. Enter in the name box runs the same path as the button.
+ */
+using System;
+using System.Diagnostics;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace UmbraLauncher
+{
+    public partial class VoteForm : Window
+    {
+        public VoteForm()
+        {
+            InitializeComponent();
+        }
+
+        private void NameInput_GotFocus(object sender, RoutedEventArgs e)
+        {
+            // Runs on every focus, not just the first, so any name typed earlier is emptied too.
+            NameInput.Clear();
+        }
+
+        private void NameInput_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            // Strips surrounding whitespace as the user types, so the name sent never has any.
+            NameInput.Text = NameInput.Text.Trim();
+        }
+
+        private async void RedirectToGtop_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                var check = await ApiHelper.CanVoteAsync(NameInput.Text);
+
+                if (check is null)
+                {
+                    MessageBox.Show("An error occurred.");
+                    return;
+                }
+
+                if (!check.CanVote)
+                {
+                    TimeSpan t = TimeSpan.FromMilliseconds(check.TimeRemainingMs);
+                    Console.WriteLine(t.Hours);
+                    // Days are folded into the hour field, e.g. 90,061,000 ms is 1 day 1:01:01 and
+                    // shows as "25:01:01".
+                    string formatted = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours + t.Days * 24, t.Minutes, t.Seconds);
+
+                    MessageBox.Show($"You have already voted today. You can vote again in {formatted}.",
+                                    "Vote Error",
+                                    MessageBoxButton.OK,
+                                    MessageBoxImage.None);
+                    return;
+            }
+
+                if (string.IsNullOrEmpty(check.Url))
+                {
+                    MessageBox.Show("An error occurred.");
+                    return;
+                }
+
+                // Shell execution opens the URL with the system's default handler, normally the
+                // browser.
+                Process.Start(new ProcessStartInfo
+                {
+                    FileName = check.Url,
+                    UseShellExecute = true
+                });
+            
+            }
+            catch
+            {
+                // Any exception from the lookup or from opening the URL ends up here.
+                MessageBox.Show("User not found.");
+                return;
+            }
+        }
+
+        private void NameInput_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                // The async handler is not awaited, and marking the key handled stops further
+                // processing of Enter.
+                RedirectToGtop_Click(sender, new RoutedEventArgs());
+                e.Handled = true;
+            }
+        }
+    }
+}
