@@ -10,8 +10,9 @@ app.MapGet("/vote/check", (string name, HttpRequest request) =>
 {
     if (string.IsNullOrEmpty(name) || !accounts.Contains(name))
         return Results.NotFound();
-    if (votes.TryGetValue(name, out var last) && DateTime.UtcNow < last.AddHours(24))
-        return Results.Ok(new { canVote = false, timeRemainingMs = (long)(last.AddHours(24) - DateTime.UtcNow).TotalMilliseconds });
+    var wait = votes.TryGetValue(name, out var last) ? last.AddHours(24) - DateTime.UtcNow : TimeSpan.Zero;
+    if (wait > TimeSpan.Zero)
+        return Results.Ok(new { canVote = false, timeRemainingMs = (long)wait.TotalMilliseconds });
     return Results.Ok(new { canVote = true, url = $"{request.Scheme}://{request.Host}/vote/site?name={Uri.EscapeDataString(name)}" });
 });
 
