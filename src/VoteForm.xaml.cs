@@ -5,6 +5,8 @@
  */
 using System;
 using System.Diagnostics;
+using System.Net;
+using System.Net.Http;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -26,15 +28,16 @@ namespace UmbraLauncher
 
         private void NameInput_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Strips surrounding whitespace as the user types, so the name sent never has any.
-            NameInput.Text = NameInput.Text.Trim();
+            // Strips leading whitespace as the user types; trailing whitespace is stripped when the
+            // name is sent, so spaces inside a name can be typed.
+            NameInput.Text = NameInput.Text.TrimStart();
         }
 
         private async void RedirectToGtop_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                var check = await ApiHelper.CanVoteAsync(NameInput.Text);
+                var check = await ApiHelper.CanVoteAsync(NameInput.Text.Trim());
 
                 if (check is null)
                 {
@@ -72,11 +75,16 @@ namespace UmbraLauncher
                 });
             
             }
-            catch
+            catch (HttpRequestException ex) when (ex.StatusCode == HttpStatusCode.NotFound)
             {
-                // Any exception from the lookup or from opening the URL ends up here.
+                // The vote API answers 404 for a name it does not know.
                 MessageBox.Show("User not found.");
                 return;
+            }
+            catch (Exception ex)
+            {
+                // A network error, a timeout or a URL that cannot be opened shows its own message.
+                MessageBox.Show(ex.Message);
             }
         }
 
