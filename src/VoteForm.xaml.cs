@@ -51,7 +51,7 @@ namespace UmbraLauncher
                     Console.WriteLine(t.Hours);
                     // Days are folded into the hour field, e.g. 90,061,000 ms is 1 day 1:01:01 and
                     // shows as "25:01:01".
-                    string formatted = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours + t.Days * 24, t.Minutes, t.Seconds);
+                    string formatted = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours + t.Days * TimeSpan.HoursPerDay, t.Minutes, t.Seconds);
 
                     MessageBox.Show($"You have already voted today. You can vote again in {formatted}.",
                                     "Vote Error",
