@@ -79,7 +79,6 @@ namespace UmbraLauncher
             {
                 // The vote API answers 404 for a name it does not know.
                 MessageBox.Show("User not found.");
-                return;
             }
             catch (Exception ex)
             {
